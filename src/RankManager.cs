@@ -74,6 +74,7 @@ public class RankManager : MonoBehaviour {
 	public void Load() {
 		playerRank = PlayerPrefs.GetInt("playerRank", 0);
 		playerXp = PlayerPrefs.GetInt("playerXp", 0);
+		maxScore = PlayerPrefs.GetInt("maxScore", 0);
 	}
 	
 	private void UpdateRankUI() {

@@ -101,6 +101,7 @@ public class Zombie : LivingEntity
             hasTarget = true;
             target = GameObject.FindGameObjectWithTag("Player").transform;
             playerEntity = target.GetComponent<LivingEntity>();
+            playerEntity.OnDeath += OnTargetDeath;
 
             myCollisionRadius = bodyCollider.bounds.size.x / 2;
             targetCollisionRadius = target.GetComponent<CapsuleCollider>().radius;

@@ -93,6 +93,7 @@ public class Zombie_old : LivingEntity
             hasTarget = true;
             target = GameObject.FindGameObjectWithTag("Player").transform;
             playerEntity = target.GetComponent<LivingEntity>();
+            playerEntity.OnDeath += OnTargetDeath;
             // The full bounds width is used, not half of it, so the attack range includes the
             // whole body width.
             myCollisionRadius = bodyCollider.bounds.size.x;
