@@ -10,7 +10,7 @@ public static class Scenes
 	public const string Game = "Game_MainMap";
 
 	// What the host keeps of the scene it built last, to deliver events and print.
-	public static GameObject player, chestUI, shootButton;
+	public static GameObject player, chestUI;
 	public static Zombie zombie;
 	public static Zombie_old oldZombie;
 	public static GameObject[] pickups;
@@ -191,8 +191,7 @@ public static class Scenes
 		player.AddComponent<CapsuleCollider>();
 		player.AddComponent<Controller>();
 		InputDrag touch = Add<InputDrag>("Touch Area");
-		shootButton = Make("Shoot Button");
-		RectTransform rect = shootButton.AddComponent<RectTransform>();
+		RectTransform rect = Make("Shoot Button").AddComponent<RectTransform>();
 		rect.position = new Vector3(1700, 200, 0);
 		rect.sizeDelta = new Vector2(200, 200);
 		touch.shootingButton = rect;

@@ -179,14 +179,13 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Plays nothing; keeps the last clip played and whether it was stopped.</summary>
+	/// <summary>Plays nothing; keeps the last clip played.</summary>
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float time;
 		public AudioClip lastPlayed;
-		public bool isPlaying = true;
 		public void PlayOneShot(AudioClip clip) { lastPlayed = clip; }
-		public void Stop() { isPlaying = false; }
+		public void Stop() { }
 	}
 }

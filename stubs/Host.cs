@@ -21,7 +21,7 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
 		/// <summary>Makes objects as a loaded scene holds them: every Awake runs once build has set all fields.</summary>
-		public static void Build(Action build)
+		static void Build(Action build)
 		{
 			building = true;
 			try { build(); }

@@ -322,8 +322,6 @@ namespace UnityEngine
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		public void Rotate(Vector3 eulers) { rotation = rotation * Quaternion.Euler(eulers); }
 		public void Translate(Vector3 translation) { position += rotation * translation; }
