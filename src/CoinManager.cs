@@ -22,10 +22,12 @@ public class CoinManager : MonoBehaviour
     // Use this for initialization
     void Awake ()
     {
-        // Destroying the duplicate does not stop the next line from running, so instance still
-        // ends up as the newest object.
+        // A duplicate destroys itself and leaves instance on the first manager.
         if (instance != null)
+        {
             Destroy(gameObject);
+            return;
+        }
 
         instance = this;
     }

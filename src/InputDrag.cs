@@ -31,13 +31,13 @@ public class InputDrag : MonoBehaviour, IDragHandler,IPointerUpHandler, IPointer
         // In OT7 mode this component ignores all input and leaves the camera axis alone.
         if (controller.inputMode == Controller.InputMode.OT7)
             return;
-        // OnDrag does not fire when the finger stays still, so an unchanged delta since last frame
-        // sets the camera axis back to zero.
-        if (deltaPos == oldDeltaPos)
+        // OnDrag does not fire when the finger stays still, so no delta since last frame sets the
+        // camera axis back to zero.
+        if (deltaPos == Vector2.zero)
         {
             controller.SetCamAxis(Vector2.zero);
         }
-        oldDeltaPos = deltaPos;
+        deltaPos = Vector2.zero;
 	}
     public void OnDrag(PointerEventData ped)
     {

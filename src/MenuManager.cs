@@ -43,20 +43,22 @@ public class MenuManager : MonoBehaviour {
 		
 		currentMenu = menuRect[menu];
 		
-		// Calls made during a transition start a second coroutine that moves the same camera at
-		// the same time.
+		// A call made during a transition stops it, and the camera glides on from where it is.
+		StopAllCoroutines();
 		StartCoroutine(CamTransition(newTransform));
 	}
 	
 	IEnumerator CamTransition(Transform newTransform) {
+		Vector3 startPosition = cam.transform.position;
+		Quaternion startRotation = cam.transform.rotation;
 		float time = 0;
 		while(time < transitionTime) {
 			// Curve input runs from 0 toward 1; the loop ends before 1, so the final pose is set
 			// after it.
 			float percent = smoothDamp.Evaluate(time/transitionTime);
 			
-			cam.transform.position = Vector3.Slerp(currentTransform.position, newTransform.position, percent);
-			cam.transform.rotation = Quaternion.Slerp(currentTransform.rotation, newTransform.rotation, percent);
+			cam.transform.position = Vector3.Slerp(startPosition, newTransform.position, percent);
+			cam.transform.rotation = Quaternion.Slerp(startRotation, newTransform.rotation, percent);
 			
 			time += Time.deltaTime;
 			yield return null;

@@ -27,11 +27,13 @@ public class MenuTransition : MonoBehaviour {
 	
 	[ContextMenu("Inspection")]
 	public void ChangeToWeaponInspection() {
+		StopAllCoroutines();
 		StartCoroutine(Transition(weaponInspection));
 	}
 	
 	[ContextMenu("Hand")]
 	public void ChangeToWeaponInhand() {
+		StopAllCoroutines();
 		StartCoroutine(Transition(weaponInhand));
 	}
 	
@@ -39,16 +41,17 @@ public class MenuTransition : MonoBehaviour {
 		inTransition = true;
 		// Unparented first so the moving object is not dragged by its old parent.
 		transform.parent = null;
-		// This is the moving transform itself, so each frame blends from where the previous frame
-		// left it rather than from a fixed start.
+		// The pose at the start is kept, so the curve runs from a fixed start.
 		currentTransform = transform;
+		Vector3 startPosition = currentTransform.position;
+		Quaternion startRotation = currentTransform.rotation;
 		
 		float time = 0;
 		while(time < transitionTime) {
 			float percent = smoothDamp.Evaluate(time/transitionTime);
 			
-			transform.position = Vector3.Slerp(currentTransform.position, newTransform.position, percent);
-			transform.rotation = Quaternion.Slerp(currentTransform.rotation, newTransform.rotation, percent);
+			transform.position = Vector3.Slerp(startPosition, newTransform.position, percent);
+			transform.rotation = Quaternion.Slerp(startRotation, newTransform.rotation, percent);
 			
 			time += Time.deltaTime;
 			yield return null;

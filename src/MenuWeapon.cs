@@ -108,6 +108,7 @@ public class MenuWeapon : MonoBehaviour {
 			buyEquipGun.gameObject.SetActive(true);
 			if(w.bought) {
 				buyEquipGun.GetComponentInChildren<Text>().text = "Equip Gun";
+				buyEquipGun.interactable = true;
 				buyAmmo.gameObject.SetActive(true);
 			}
 			else {

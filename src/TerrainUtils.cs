@@ -15,6 +15,9 @@ public static class TerrainUtils {
 		
 		while(Q.Count > 0) {
 			p = Q.Pop();
+			// An entry pushed twice was already changed when first popped, so it is skipped.
+			if(!check(A[p.x,p.y]))
+				continue;
 			// 0: x+1
 			// 1: x-1
 			// 2: y+1
@@ -31,8 +34,7 @@ public static class TerrainUtils {
 				neighbours.Add(new Point2(p.x, p.y-1));
 			
 			// Entries are changed only when popped, so an entry reachable from two popped points
-			// can be pushed twice; the result then holds duplicates unless action makes check
-			// fail.
+			// can be pushed twice.
 			foreach(Point2 n in neighbours)
 				if(check(A[n.x,n.y]))
 					Q.Push(n);

@@ -112,6 +112,7 @@ public class Zombie : LivingEntity
     {
         base.Start();
         BuildFSM();
+        previousPosition = transform.position;
         // Starts the clip at a random point so zombies do not sound in step.
         audio.time = UnityEngine.Random.value * audio.clip.length;
     }

@@ -134,7 +134,7 @@ public class Zombie_old : LivingEntity
         {
             // Only the Chase state starts attacks; BeginAttack switches to Attack, so this does
             // not fire again until EndAttack.
-            if (PlayerInAttackRange() && !playerEntity.dead)
+            if (target != null && PlayerInAttackRange() && !playerEntity.dead)
             {
                 BeginAttack();
             }
@@ -145,7 +145,7 @@ public class Zombie_old : LivingEntity
 
         // Sight and touch checks run only while calm, so a chasing zombie never rolls back to calm
         // here.
-        if (currentState == State.Idle || currentState == State.Walk)
+        if ((currentState == State.Idle || currentState == State.Walk) && target != null)
         {
             if (PlayerSeen())
             {
@@ -188,7 +188,7 @@ public class Zombie_old : LivingEntity
     /// </summary>
     void OnPlayerShoot()
     {
-        if (PlayerHeard(target.position))
+        if (!dead && PlayerHeard(target.position))
         {
             if (Random.value < hearProbability)
             {

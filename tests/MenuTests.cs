@@ -165,12 +165,15 @@ public class MenuTests : Scene
 	public void LockedOrUnaffordableGunsAreNotBought()
 	{
 		LoadMenu();
+		shop.BuyEquipGun();
 		CoinManager.instance.SpendCoin(50);
 		shop.SetActiveWeapon("Shotgun");
 		Assert.False(shop.buyEquipGun.interactable);
 		shop.BuyEquipGun();
 		Assert.False(shop.weaponsArray[1].bought);
 		Assert.Equal("50", CoinManager.instance.coinUI.text);
+		shop.SetActiveWeapon("Pistol");
+		Assert.True(shop.buyEquipGun.interactable);
 
 		PlayerPrefs.SetInt("numCoins", 500);
 		LoadMenu();
@@ -187,6 +190,8 @@ public class MenuTests : Scene
 		LoadMenu();
 		CoinManager coins = CoinManager.instance;
 		Assert.Equal("107", coins.coinUI.text);
+		new GameObject().AddComponent<CoinManager>();
+		Assert.Same(coins, CoinManager.instance);
 		coins.IncreaseNumCoins();
 		coins.SpendCoin(200);
 		Assert.Equal("108", coins.coinUI.text);

@@ -133,7 +133,7 @@ public class WorldTests : Scene
 					startY = y;
 				}
 		List<Point2> region = TerrainUtils.FloodFillIterative(ref b, new Point2(startX, startY), p => p, p => false);
-		Assert.Equal(count, new HashSet<Point2>(region).Count);
+		Assert.Equal(count, region.Count);
 	}
 
 	[Fact]

@@ -172,6 +172,9 @@ public class ZombieTests : Scene
 		Scenes.player.transform.position = old.transform.position + new Vector3(0, 0, -15);
 		old.gameObject.SendMessage("OnPlayerShoot");
 		Assert.True(Anim(old, "PlayerSpotted"));
+		old.TakeDamage(1000);
+		old.gameObject.SendMessage("OnPlayerShoot");
+		Assert.Equal("Dead", Get<object>(old, "currentState").ToString());
 	}
 
 	[Fact]
