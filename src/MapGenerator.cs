@@ -6,7 +6,7 @@ public class MapGenerator : MonoBehaviour
 
     public float roomPercent;
 
-    bool[,] BBB;
+    bool[,] bitMap;
 
     [System.Serializable]
     public struct NamedPiece
@@ -62,12 +62,12 @@ public class MapGenerator : MonoBehaviour
     void GenerateBitMap()
     {
         BitMapDungeon map = new BitMapDungeon(size.x, size.y, roomPercent);
-        BBB = map.BoolMap;
+        bitMap = map.BoolMap;
     }
 
     void ApplyTexture()
     {
-        Texture2D tx = TerrainUtils.Bool2Texture(ref BBB);
+        Texture2D tx = TerrainUtils.Bool2Texture(ref bitMap);
         tx.filterMode = FilterMode.Point;
 
         GetComponent<Renderer>().material.mainTexture = tx;
@@ -115,7 +115,7 @@ public class MapGenerator : MonoBehaviour
             {
                 // Each tile reads a 4x4 block of the bit map, so the bit map must measure at least
                 // 4*size.x by 4*size.y.
-                result[j, k] = BBB[4 * x + j, 4 * y + k];
+                result[j, k] = bitMap[4 * x + j, 4 * y + k];
             }
         }
 

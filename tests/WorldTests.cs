@@ -41,7 +41,7 @@ public class WorldTests : Scene
 		Host.Step();
 		Assert.Equal(new Vector3(120, 120, 0), map.transform.localScale);
 		Assert.Equal(new Vector3(60, 0, 60), map.transform.position);
-		bool[,] bits = Get<bool[,]>(map, "BBB");
+		bool[,] bits = Get<bool[,]>(map, "bitMap");
 		int pieces = 0;
 		foreach(MapGenerator.NamedPiece p in map.namedPieces)
 			pieces += Spawned(p.gameObject.name);
@@ -50,7 +50,7 @@ public class WorldTests : Scene
 		Input.Press(KeyCode.G);
 		Host.Step();
 		Texture2D tex = (Texture2D) map.GetComponent<Renderer>().material.mainTexture;
-		bits = Get<bool[,]>(map, "BBB");
+		bits = Get<bool[,]>(map, "bitMap");
 		Assert.Equal(FilterMode.Point, tex.filterMode);
 		Assert.Equal(12, tex.width);
 		for(int x = 0; x < 12; x++)
@@ -86,7 +86,7 @@ public class WorldTests : Scene
 		map.size = new Point2(2, 1);
 		Random.InitState(1);
 		Host.Step();
-		bool[,] bits = Get<bool[,]>(map, "BBB");
+		bool[,] bits = Get<bool[,]>(map, "bitMap");
 		Assert.True(bits[3, 1]);
 		Assert.Equal("0000011001100110", Code(bits, 0, 0));
 		List<Transform> ends = new List<Transform>();
