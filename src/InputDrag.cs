@@ -21,7 +21,7 @@ public class InputDrag : MonoBehaviour, IDragHandler,IPointerUpHandler, IPointer
         controller = FindObjectOfType<Controller>();
         // The circle is built once from the button's position at start, so if the button moves or
         // resizes later the hit test is stale.
-        shootingButtonCircle = new Circle2D((Vector2)shootingButton.position, shootingButton.sizeDelta.x / 2);
+        shootingButtonCircle = new Circle2D(shootingButton.position, shootingButton.sizeDelta.x / 2);
 
         
     }

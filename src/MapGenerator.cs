@@ -82,7 +82,6 @@ public class MapGenerator : MonoBehaviour
             {
                 bool44 area = Get44AtPoint(i, j);
                 Debug.Log("at " + i + ", " + j + ": " +area.stringValue());
-                bool haveSpawned = false;
                 foreach (NamedPiece piece in namedPieces)
                 {
                     for (int q = 0; q < 4; q++)
@@ -95,9 +94,8 @@ public class MapGenerator : MonoBehaviour
                             // The prefab's turn is offset by one step, so q 0 spawns at -90
                             // degrees and q 1 at 0.
                             Quaternion newRotation = Quaternion.Euler(0, 90*(q-1), 0);
-                            GameObject newGameObject = Instantiate(piece.gameObject, newPosition, newRotation);
+                            Instantiate(piece.gameObject, newPosition, newRotation);
 
-                            haveSpawned = true;
                             Debug.Log("Instantiated " + piece.gameObject.name + " at " + i + "," + j);
                             
                         }

@@ -47,7 +47,7 @@ public static class TerrainUtils {
 	public static bool[,] FindLargestConnectedArea(bool[,] A) {
 		// find a true element
 		Point2 currPX = new Point2(2,2);
-		int regNumber = 0;;
+		int regNumber = 0;
 		List<Point2> currentPixelsFound = new List<Point2>();
 		List<Point2> biggestRegion = new List<Point2>();
 		

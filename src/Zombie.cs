@@ -345,7 +345,7 @@ public class Zombie : LivingEntity
 
     bool Walk2Calm()
     {
-        return Utils.NavMeshAgentArrived(agent); ;
+        return Utils.NavMeshAgentArrived(agent);
     }
 
     bool Calm2Purs()
@@ -464,11 +464,11 @@ public class Zombie : LivingEntity
 
         if (Random.value <= probabilityOfDroppingCoin * rewardMultiplier)
         {
-            GameObject coinPickup = Instantiate(CoinManager.instance.coinPrefab, transform.position, Quaternion.identity);
+            Instantiate(CoinManager.instance.coinPrefab, transform.position, Quaternion.identity);
         }
         else if(Random.value <= probabilityOfDroppingAmmo * rewardMultiplier)
         {
-            GameObject ammoPickup = Instantiate(CoinManager.instance.ammoPrefab, transform.position, Quaternion.identity);
+            Instantiate(CoinManager.instance.ammoPrefab, transform.position, Quaternion.identity);
         }
 
         RankManager.instance.AddXP(Mathf.RoundToInt(zombieXp * rewardMultiplier));

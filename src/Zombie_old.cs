@@ -288,7 +288,7 @@ public class Zombie_old : LivingEntity
     {
         // The int overload's Random.Range excludes its upper bound, so ChangeStyle(4) picks 0, 1,
         // 2 or 3.
-        desiredStyle = (float) Random.Range(0, maxValue);
+        desiredStyle = Random.Range(0, maxValue);
     }
     #endregion
 
@@ -376,9 +376,8 @@ public class Zombie_old : LivingEntity
         animator.SetBool("Dead", true);
 
         // Check if should drop coin
-        GameObject coin;
         if (Random.value <= probabilityOfDroppingCoin)
-            coin = Instantiate(CoinManager.instance.coinPrefab, transform.position, Quaternion.identity);
+            Instantiate(CoinManager.instance.coinPrefab, transform.position, Quaternion.identity);
 
         
 
@@ -545,7 +544,7 @@ public class Zombie_old : LivingEntity
                 hasTriedApplyingDamage = true;
                 if (PlayerInAttackRange(true))
                 {
-                    Vector3 dirToTarget = (playerEntity.transform.position - transform.position);;
+                    Vector3 dirToTarget = (playerEntity.transform.position - transform.position);
                     Vector3 hitPoint = playerEntity.transform.position - dirToTarget.normalized * targetCollisionRadius;
 
                     playerEntity.TakeHit(damage, hitPoint, dirToTarget, string.Empty);
@@ -591,7 +590,7 @@ public class Zombie_old : LivingEntity
         // still gets hit.
         if (PlayerInAttackRange(true))
         {
-            Vector3 dirToTarget = (playerEntity.transform.position - transform.position); ;
+            Vector3 dirToTarget = (playerEntity.transform.position - transform.position);
             Vector3 hitPoint = playerEntity.transform.position - dirToTarget.normalized * targetCollisionRadius;
 
             playerEntity.TakeHit(damage, hitPoint, dirToTarget, string.Empty);
